@@ -31,12 +31,12 @@ public class Game {
         player.ClickDamage = 1;
         Make("GoldHandler", canvas).AddComponent<Text>().gameObject.AddComponent<GoldUpdater>();
         Make("ClickArea", canvas).GetComponent<RectTransform>().rect = new Rect(0, 300, 400, 500);
+        // The handler comes before the enemies, so their health bars update after it in each frame.
+        handler = Make("EncounterHandler", canvas).AddComponent<EncounterHandler>();
         encArea = Make("EncArea", canvas);
         grogArea = Make("GrogArea", canvas);
         grogArea.GetComponent<RectTransform>().rect = new Rect(0, 100, 400, 200);
         grogArea.AddComponent<SpawnGrog>();
-
-        handler = Make("EncounterHandler", canvas).AddComponent<EncounterHandler>();
         handler.cam = Make("Camera", canvas).AddComponent<Camera>();
         handler.encArea = encArea;
         var names = new[] { "Slime", "Bat", "Wolf", "Bear", "Golem", "Dragon" };

@@ -21,12 +21,12 @@ public class HealthUpdater : MonoBehaviour
             // The max uses the same formula as EncounterHandler, so the two must be changed
             // together.
             GetComponent<Slider>().maxValue = (float) (encounter.GetComponent<Encounter>().Health * EH.currentWorld.enemiesKilled * EH.currentWorld.enemyMult);
+            maxHPFormatted = GU.formatGold(encounter.GetComponent<Encounter>().Health * EH.currentWorld.enemiesKilled * EH.currentWorld.enemyMult);
             gameObject.GetComponentInChildren<Text>().text =
-                GU.formatGold(EH.Health) + " / " + GU.formatGold(encounter.GetComponent<Encounter>().Health * EH.currentWorld.enemiesKilled * EH.currentWorld.enemyMult);
+                GU.formatGold(EH.Health) + " / " + maxHPFormatted;
             GetComponent<Slider>().value = (float) EH.Health;
         }
         else {
-            // maxHPFormatted is never assigned here, so the text after "/" stays empty.
             gameObject.GetComponentInChildren<Text>().text = (0).ToString() + " / " + maxHPFormatted;
             GetComponent<Slider>().value = 0;
         }
