@@ -58,7 +58,7 @@ namespace UnityEngine {
 
     /// <summary>Plays named clips. Each clip has a length and events: a time and a method name.</summary>
     public class Animator : Component {
-        public Dictionary<string, (float length, (float time, string method)[] events)> clips = new();
+        Dictionary<string, (float length, (float time, string method)[] events)> clips = new();
         internal string playing;
         internal float time;
         internal int plays;
