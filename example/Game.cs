@@ -116,7 +116,8 @@ public class Game {
 
     static GameObject EncounterPrefab(string name, double health, double gold, GameObject parent) {
         var encounter = Screen(name, parent);
-        (encounter.AddComponent<Encounter>().Health, encounter.GetComponent<Encounter>().Gold) = (health, gold);
+        var stats = encounter.AddComponent<Encounter>();
+        (stats.Health, stats.Gold) = (health, gold);
         var bar = Make("HealthBar", encounter);
         bar.AddComponent<Slider>();
         bar.AddComponent<HealthUpdater>().encounter = encounter;
