@@ -20,9 +20,8 @@ public class GoldUpdater : MonoBehaviour
         string displayGold = "";
 
         if (Gold < 1_000) {
-            // "###" drops leading zeros and prints nothing for values below 1, so 0 is handled
-            // separately below.
-            displayGold = Gold.ToString("###");
+            // "0" rounds to a whole number, so values below 1 show as "0" or "1".
+            displayGold = Gold.ToString("0");
         }
         else if (Gold < 1_000_000) {
             displayGold = (Gold / 1_000).ToString("0.#") + " K";
