@@ -27,7 +27,7 @@ public class HealthUpdater : MonoBehaviour
             GetComponent<Slider>().value = (float) EH.Health;
         }
         else {
-            gameObject.GetComponentInChildren<Text>().text = (0).ToString() + " / " + maxHPFormatted;
+            gameObject.GetComponentInChildren<Text>().text = "0 / " + maxHPFormatted;
             GetComponent<Slider>().value = 0;
         }
         
