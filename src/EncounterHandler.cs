@@ -201,16 +201,16 @@ public class EncounterHandler : MonoBehaviour
     /// and resets scale and z, which SetParent can otherwise leave distorted.
     /// </summary>
     public GameObject SpawnObject(GameObject obj) {
-        var x = Instantiate(obj);
-        x.GetComponent<RectTransform>().SetParent(encArea.GetComponent<RectTransform>());
-        x.GetComponent<RectTransform>().offsetMax = new Vector2(x.GetComponent<RectTransform>().offsetMax.x, 0);
-        x.GetComponent<RectTransform>().offsetMin = new Vector2(x.GetComponent<RectTransform>().offsetMin.x, 0);
-        x.GetComponent<RectTransform>().offsetMax = new Vector2(0, x.GetComponent<RectTransform>().offsetMax.y);
-        x.GetComponent<RectTransform>().offsetMin = new Vector2(0, x.GetComponent<RectTransform>().offsetMin.y);
-        x.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-        x.GetComponent<RectTransform>().localPosition = new Vector3(x.GetComponent<RectTransform>().localPosition.x,
-            x.GetComponent<RectTransform>().localPosition.y, 0);
-        return x;
+        var spawned = Instantiate(obj);
+        spawned.GetComponent<RectTransform>().SetParent(encArea.GetComponent<RectTransform>());
+        spawned.GetComponent<RectTransform>().offsetMax = new Vector2(spawned.GetComponent<RectTransform>().offsetMax.x, 0);
+        spawned.GetComponent<RectTransform>().offsetMin = new Vector2(spawned.GetComponent<RectTransform>().offsetMin.x, 0);
+        spawned.GetComponent<RectTransform>().offsetMax = new Vector2(0, spawned.GetComponent<RectTransform>().offsetMax.y);
+        spawned.GetComponent<RectTransform>().offsetMin = new Vector2(0, spawned.GetComponent<RectTransform>().offsetMin.y);
+        spawned.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        spawned.GetComponent<RectTransform>().localPosition = new Vector3(spawned.GetComponent<RectTransform>().localPosition.x,
+            spawned.GetComponent<RectTransform>().localPosition.y, 0);
+        return spawned;
     }
 
     /// <summary>

@@ -14,23 +14,23 @@ public class SpawnGrog : MonoBehaviour
     }
 
     public GameObject SpawnTheGrog(GameObject grog) {
-        var x = Instantiate(grog);
-        x.GetComponent<RectTransform>().SetParent(rt);
-        x.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
-        x.GetComponent<RectTransform>().localPosition = new Vector3(
+        var spawned = Instantiate(grog);
+        spawned.GetComponent<RectTransform>().SetParent(rt);
+        spawned.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+        spawned.GetComponent<RectTransform>().localPosition = new Vector3(
             UnityEngine.Random.Range(-rt.rect.width/2+40,rt.rect.width/2-40), 
             UnityEngine.Random.Range(-rt.rect.height /2, rt.rect.height/2) ,0);
-        grogs.Add(x);
-        x.GetComponent<Grog>().onUpgrade();
+        grogs.Add(spawned);
+        spawned.GetComponent<Grog>().onUpgrade();
         // Sorted by y, lower helpers get higher sibling indices and so draw on top of helpers
         // behind them.
-        grogs = new List<GameObject>(grogs.OrderBy(i => i.GetComponent<RectTransform>().localPosition.y));
+        grogs = new List<GameObject>(grogs.OrderBy(placed => placed.GetComponent<RectTransform>().localPosition.y));
         int counter = 1;
-        foreach (GameObject i in grogs) {
-            i.GetComponent<RectTransform>().SetSiblingIndex(grogs.Count - counter);
+        foreach (GameObject placed in grogs) {
+            placed.GetComponent<RectTransform>().SetSiblingIndex(grogs.Count - counter);
             counter++;
         }
-        return x;
+        return spawned;
     }
 
     private List<GameObject> grogs = new List<GameObject>();
